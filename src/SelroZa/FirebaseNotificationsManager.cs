@@ -1,0 +1,6 @@
+namespace SelroZa
+{
+public class FirebaseNotificationsManager : NotificationsManger
+{
+}
+}

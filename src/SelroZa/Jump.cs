@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace SelroZa
+{
+public class Jump : MonoBehaviour
+{
+    public float jumpValue;
+}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace SelroZa
+{
+public class UIManager : MonoBehaviour
+{
+}
+}
