@@ -36,5 +36,20 @@ public static class Launch
     public static string[] Tower(GameManager game) =>
         game._setupGameManager.parentRotateParentTransform.Cast<Transform>().Select(t => t.name.Replace("(Clone)", "")).ToArray();
 
+    static readonly string[] Kinds =
+    {
+        "level_ground_0_empty", "level_ground_1", "level_ground_2_with_1_star", "level_ground_2_with_1_star_float", "level_ground_3_with_2_star",
+        "level_ground_4_with_3_star", "level_ground_5_with_blue_star", "level_ground_moving", "", "level_ground_breakable", "level_ground_jumpad",
+        "level_enemy_static", "level_enemy_moving_scaling", "level_ground_moving_scaling",
+    };
+
+    /// <summary>The piece codes read back from the tower: pieces at one height are one code, three plain platforms are code 8.</summary>
+    public static int[] Codes(GameManager game) =>
+        game._setupGameManager.parentRotateParentTransform.Cast<Transform>()
+            .Where(t => t.name.StartsWith("level_"))
+            .GroupBy(t => t.position.y)
+            .Select(g => g.Count() == 3 ? 8 : Array.IndexOf(Kinds, g.First().name.Replace("(Clone)", "")))
+            .ToArray();
+
     public static bool Logged(string text) => EngineHost.Log.Any(l => l.Contains(text));
 }

@@ -311,6 +311,7 @@ public class GameManager : MonoBehaviour
     #region Tournament MGMT
     public void CheckTournament()
     {
+        tournamentActive = PlayerPrefs.GetInt("tournamentActive") == 1;
     }
     #endregion
 
