@@ -19,7 +19,7 @@ public class InAppPurchase : MonoBehaviour, IStoreListener
     // Start is called before the first frame update
     void Start()
     {
-        
+        InitializePurchasing();
     }
 
     public void InitializePurchasing()
