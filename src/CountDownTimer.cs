@@ -7,7 +7,7 @@ public class CountDownTimer : MonoBehaviour
     public bool counter;
     public int seconds;
     public Text countDownText;
-    private float secondsLeft;
+    private double secondsLeft;
 
     public void RestartTimer()
     {
