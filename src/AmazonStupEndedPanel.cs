@@ -75,8 +75,8 @@ public class AmazonStupEndedPanel : MonoBehaviour
         // we starting the array list, wher we want to show the atribute 1, atribute 2, etc: 
         posttesty += "[";
 
-        // now we are introducing the content in the array list: 
-        posttesty += prizeID;
+        // now we are introducing the content in the array list, between quotes as in FullFilePrize: 
+        posttesty += "\"" + prizeID + "\"";
 
         //close the array list, with no comma at the end: 
         posttesty += "]";

@@ -273,7 +273,7 @@ public class AmazonToutnamentsStandard : MonoBehaviour {
             int randomnames = UnityEngine.Random.Range(1000, 5000);
             playerName = "HelixPlayer" + randomnames.ToString();
 
-            SelroZa.GameManager._theGamemanagerInstance._amazonTournament.UpdatePlayer();
+            SelroZa.GameManager._theGamemanagerInstance._statsManager.playerName = playerName;
         }
         StartCoroutine("UpdatePlayerName");
 
@@ -281,7 +281,8 @@ public class AmazonToutnamentsStandard : MonoBehaviour {
     public IEnumerator UpdatePlayerName()
     {
         string url = "https://api.amazonpinata.com/v1/players/";
-        // The stats manager's name is sent, not the playerName field set in UpdatePlayer.
+        // The stats manager's name is sent. UpdatePlayer has put the generated name there in place
+        // of the default.
         string ourPostData = "{\"playerName\":\"" + SelroZa.GameManager._theGamemanagerInstance._statsManager.playerName + "\"}";
 
         Byte[] myData = System.Text.Encoding.ASCII.GetBytes(ourPostData.ToCharArray());
@@ -487,8 +488,8 @@ public class AmazonToutnamentsStandard : MonoBehaviour {
                 lastScoresubmitted = SelroZa.GameManager._theGamemanagerInstance.tournamentScoreCount;
              
                 Debug.Log("submitujem score");
-                if (SelroZa.GameManager._theGamemanagerInstance.previousTournamentScore == 14) SelroZa.GameManager._theGamemanagerInstance.previousTournamentScore = 0;
             }
+            if (SelroZa.GameManager._theGamemanagerInstance.previousTournamentScore == 14) SelroZa.GameManager._theGamemanagerInstance.previousTournamentScore = 0;
 
         }
         
