@@ -20,11 +20,10 @@ public static class Scene
         typeof(FacebookManager), typeof(StatsManager), typeof(FirebaseNotificationsManager), typeof(DebugManager), typeof(InAppPurchase),
     };
 
-    /// <summary>The fields that hold prefabs: assets outside the scene, copied by Instantiate.</summary>
+    /// <summary>The fields that hold prefabs, besides the level_ pieces: assets outside the scene, copied by Instantiate.</summary>
     static readonly HashSet<string> Prefabs = new HashSet<string>
     {
         "gameStartObject", "gameSwoopObject", "gameMidHelixObject", "gameEndObject", "feverModeStartObject", "feverModeEndObject",
-        "level_feverModeStars", "level_enemy_static", "level_enemy_moving_scaling",
     };
 
     static Dictionary<(string, Type), Object> made;
@@ -111,7 +110,7 @@ public static class Scene
         }
         else
         {
-            var gameObject = name.StartsWith("level_ground") || Prefabs.Contains(name) ? Prefab(name) : new GameObject(name);
+            var gameObject = name.StartsWith("level_") || Prefabs.Contains(name) ? Prefab(name) : new GameObject(name);
             result = type == typeof(GameObject) ? gameObject : type == typeof(Transform) ? gameObject.transform : gameObject.AddComponent(type);
             if (result is Component component)
             {

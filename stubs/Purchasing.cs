@@ -11,20 +11,16 @@ namespace UnityEngine.Purchasing
     {
         Consumable,
         NonConsumable,
-        Subscription,
     }
 
     public enum InitializationFailureReason
     {
         PurchasingUnavailable,
-        NoProductsAvailable,
-        AppNotKnown,
     }
 
     public enum PurchaseProcessingResult
     {
         Complete,
-        Pending,
     }
 
     public enum PurchaseFailureReason

@@ -15,7 +15,6 @@ namespace GameAnalyticsSDK
 {
     public enum GAProgressionStatus
     {
-        Undefined,
         Start,
         Complete,
         Fail,

@@ -231,8 +231,6 @@ namespace UnityEngine
             this.y = y;
             this.z = z;
         }
-
-        public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0:F2}, {1:F2}, {2:F2})", x, y, z);
     }
 
     /// <summary>Kept as Euler angles in degrees: the scripts only set and read rotations.</summary>
