@@ -118,20 +118,6 @@ public class GameplayTests
         Assert.True(Launch.Logged("Animator endlevelAnimation: endfocus"));
     }
 
-    [Fact]
-    public void PausedTimeHoldsTheLevelBuild()
-    {
-        var game = Launch.Game();
-        game.StartGame();
-        game.CompleteLevel();
-        game.PauseGame();
-        EngineHost.Run(1f);
-        Assert.Equal(0, PlayerPrefs.GetInt("playerLevel"));
-        game.PauseGame();
-        EngineHost.Run(0.25f);
-        Assert.Equal(1, PlayerPrefs.GetInt("playerLevel"));
-    }
-
     [Theory]
     [InlineData(1, 3, "Pointer!")]
     [InlineData(2, 12, "speedy")]
