@@ -66,8 +66,9 @@ public static class Scene
         ball.AddComponent<Jump>();
         Child(ball, "ball");
         Child(ball, "Feverball");
-        ball.AddComponent<PrepareForFeaverMode>().feverReadyEffect = Child(ball, "feverReadyEffect");
-        ball.GetComponent<PrepareForFeaverMode>().feverReadyEffect.SetActive(false);
+        var feverReadyEffect = Child(ball, "feverReadyEffect");
+        feverReadyEffect.SetActive(false);
+        ball.AddComponent<PrepareForFeaverMode>().feverReadyEffect = feverReadyEffect;
         return ball;
     }
 

@@ -107,9 +107,17 @@ public sealed class TournamentServer : IDisposable
     {
         lock (gate)
         {
-            tournaments.First(t => t.id == tournamentId).end = Now();
-            AwardEnded();
+            if (!End(tournamentId)) throw new ArgumentException("no tournament " + tournamentId);
         }
+    }
+
+    bool End(string tournamentId)
+    {
+        var ended = tournaments.FirstOrDefault(t => t.id == tournamentId);
+        if (ended == null) return false;
+        ended.end = Now();
+        AwardEnded();
+        return true;
     }
 
     void AwardEnded()
@@ -163,11 +171,8 @@ public sealed class TournamentServer : IDisposable
         var end = Regex.Match(path, "^stand-in/tournaments/([^/]+)/end$");
         if (method == "POST" && end.Success)
         {
-            var ended = tournaments.FirstOrDefault(t => t.id == end.Groups[1].Value);
-            if (ended == null) return (404, new { message = "tournamentId is invalid" });
-            ended.end = Now();
-            AwardEnded();
-            return (200, new { tournamentId = ended.id });
+            string id = end.Groups[1].Value;
+            return End(id) ? (200, new { tournamentId = id }) : (404, new { message = "tournamentId is invalid" });
         }
         if (!path.StartsWith("v1/") && path != "v1") return (404, new { message = "not found" });
         path = path.Length > 3 ? path.Substring(3) : "";
