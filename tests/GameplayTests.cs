@@ -103,7 +103,7 @@ public class GameplayTests
         game.PauseGame();
         Assert.Equal(1f, Time.timeScale);
         Assert.False(game.isPaused || Launch.Shows("mainScreen"));
-        Assert.True(game.allowJump);
+        Assert.True(game.allowJump && Launch.Shows("noAdsButtonAndroid"));
 
         game.StopGame();
         Assert.False(game.allowJump || game.gameStarted);

@@ -19,12 +19,14 @@ public class LaunchTests
 
         game.playerLevel = 3;
         game.premiumCoins = 700;
+        game.dollarCoins = 25;
         Application.Quit();
 
         game = Launch.Game(prefs);
         Assert.Equal(2, game.sessionNumber);
         Assert.Equal(3, game.playerLevel);
         Assert.Equal(700, game.premiumCoins);
+        Assert.Equal(26f, game.dollarCoins);
         Assert.Equal(13, Launch.Tower(game).Length - 2);
     }
 }

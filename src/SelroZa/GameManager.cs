@@ -22,7 +22,7 @@ public class GameManager : MonoBehaviour
     /// <summary>
     /// USD DOLLARCOINS MONEYS
     /// </summary>
-    public float dollarCoins;
+    public float dollarCoins = 10f;
 
     /// <summary>
     /// STARS COINS
@@ -164,6 +164,7 @@ public class GameManager : MonoBehaviour
         else if (_theGamemanagerInstance != this)
         {
             Destroy(gameObject);
+            return;
         }
         DontDestroyOnLoad(gameObject);
 
@@ -567,6 +568,7 @@ public class GameManager : MonoBehaviour
             sliderPowerUp.SetActive(true);
             scoreProgress.SetActive(true);
             levelCounter.SetActive(true);
+            premiumStarsCounter.SetActive(true);
             clickButton.SetActive(true);
             gameStarted = true;
             pauseButton.SetActive(true);
@@ -575,7 +577,7 @@ public class GameManager : MonoBehaviour
             backgroundAnimations.GetComponent<Animator>().enabled = true;
             isPaused = false;
 
-            if (noads == 0)
+            if (noads == 1)
             {
                 noAdsButtonAndroid.SetActive(false);
             }

@@ -10,7 +10,7 @@ public class LoadGameData : MonoBehaviour
 
     public void LoadGame()
     {
-        GameManager._theGamemanagerInstance.dollarCoins = 10f;
+        GameManager._theGamemanagerInstance.dollarCoins = PlayerPrefs.GetFloat("dollarCoins");
         GameManager._theGamemanagerInstance.premiumCoins = PlayerPrefs.GetInt("premiumCoins");
         GameManager._theGamemanagerInstance.sessionNumber = PlayerPrefs.GetInt("sessionNumber");
         GameManager._theGamemanagerInstance.adsPlayed = PlayerPrefs.GetInt("adsPlayed");

@@ -9,6 +9,7 @@ public class SaveGameData : MonoBehaviour
     /// </summary>
     public void SaveGame()
     {
+        PlayerPrefs.SetFloat("dollarCoins", GameManager._theGamemanagerInstance.dollarCoins);
         PlayerPrefs.SetInt("premiumCoins", GameManager._theGamemanagerInstance.premiumCoins);
         PlayerPrefs.SetInt("sessionNumber", GameManager._theGamemanagerInstance.sessionNumber);
         PlayerPrefs.SetInt("adsPlayed", GameManager._theGamemanagerInstance.adsPlayed);

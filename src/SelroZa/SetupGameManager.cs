@@ -570,9 +570,6 @@ namespace SelroZa
 
             rotateAngle = -20;
             rotateAngleStart = -10f;
-            GameObject gameObject = Instantiate(gameStartObject, new Vector3(0f, 0f, 0f), Quaternion.Euler(0f, 10f, 0f));
-            gameObject.transform.parent = parentRotate.transform;
-            gameObject.SetActive(true);
            
             // Moves the ball holder back to the start position near the bottom of the tower.
             playerParentGameObject.transform.position = new Vector3(0.4f, 1.8f, -1.653f);
