@@ -48,11 +48,11 @@ public class AmazonStupEndedPanel : MonoBehaviour
     public void ClaimPrize()
     {
 
-        // Hidden before the request so a second tap cannot send another claim. Nothing here shows
-        // it again, even when the request fails.
+        // Hidden before the request so a second tap cannot send another claim. A failed request
+        // shows it again, so the claim can be retried.
         ClaimButton.SetActive(false);
         Debug.Log("claim prize called");
-        string url = BASE_API_URL + "/prizes/claim";
+        string url = BASE_API_URL + "prizes/claim";
 
         WWW www;
         var headers = new Dictionary<string, string>();
@@ -174,7 +174,9 @@ public class AmazonStupEndedPanel : MonoBehaviour
         }
         else
         {
-            // On error, nothing is parsed or credited and the screens stay open.
+            // On error, nothing is parsed or credited and the screens stay open. A failed claim
+            // shows the claim button again.
+            if (action == "claim") ClaimButton.SetActive(true);
             Debug.Log("error je " + www.error + " " + www.text);/*something went wrong, 
                                          though  www.error is happening, still the results 
                                          gets returned*/
@@ -184,7 +186,7 @@ public class AmazonStupEndedPanel : MonoBehaviour
     public void FullFilePrize()
     {
         Debug.Log("full fill api call called");
-        string url = BASE_API_URL + "/prizes/fulfill";
+        string url = BASE_API_URL + "prizes/fulfill";
 
         WWW www;
         var headers = new Dictionary<string, string>();

@@ -283,7 +283,7 @@ public class AmazonToutnamentsStandard : MonoBehaviour {
         string url = "https://api.amazonpinata.com/v1/players/";
         // The stats manager's name is sent. UpdatePlayer has put the generated name there in place
         // of the default.
-        string ourPostData = "{\"playerName\":\"" + SelroZa.GameManager._theGamemanagerInstance._statsManager.playerName + "\"}";
+        string ourPostData = "{\"playerName\":" + new JSONString(SelroZa.GameManager._theGamemanagerInstance._statsManager.playerName).ToString() + "}";
 
         Byte[] myData = System.Text.Encoding.ASCII.GetBytes(ourPostData.ToCharArray());
 

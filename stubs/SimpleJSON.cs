@@ -1,5 +1,5 @@
 // Stand-in for the SimpleJSON library: a read-only node over System.Text.Json, which does the
-// parsing. A missing key or index gives a node that equals null, with Value "" and Count 0.
+// parsing and the escaping of a JSONString. A missing key or index gives a node that equals null, with Value "" and Count 0.
 using System.Linq;
 using System.Text.Json;
 
@@ -68,5 +68,13 @@ namespace SimpleJSON
 
         /// <summary>JSON text, so a string keeps its quotes.</summary>
         public override string ToString() => element?.GetRawText() ?? "";
+    }
+
+    /// <summary>A string value; ToString gives it quoted and escaped, as JSON text.</summary>
+    public class JSONString : JSONNode
+    {
+        public JSONString(string value) : base(JsonSerializer.SerializeToElement(value))
+        {
+        }
     }
 }

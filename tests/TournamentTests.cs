@@ -159,6 +159,12 @@ public class TournamentTests
         Assert.Equal("You finished tournement at spot #1", panel.tournamentRankText.text);
         Assert.Equal("5000 stars", panel.tournamentRewardText.text);
 
+        string session = panel.currentSessionID;
+        panel.currentSessionID = "expired";
+        panel.ClaimPrize();
+        EngineHost.Run(0.2f);
+        Assert.True(panel.ClaimButton.activeSelf);
+        panel.currentSessionID = session;
         panel.ClaimPrize();
         EngineHost.Run(0.2f);
         Assert.False(panel.ClaimButton.activeSelf);
