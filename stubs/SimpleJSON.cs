@@ -1,5 +1,6 @@
 // Stand-in for the SimpleJSON library: a read-only node over System.Text.Json, which does the
-// parsing and the escaping of a JSONString. A missing key or index gives a node that equals null, with Value "" and Count 0.
+// parsing and the escaping of a JSONString. A missing key or index gives a node that equals null,
+// with Value "" and Count 0.
 using System.Linq;
 using System.Text.Json;
 
